@@ -810,7 +810,12 @@ namespace UniversalForm
                         this.portSet.port.StopBits = (System.IO.Ports.StopBits)System.Convert.ToInt32(this.stopBits_comboBox.SelectedItem.ToString());
                         this.portSet.port.DtrEnable = false;
                         this.portSet.port.RtsEnable = false;
-                        this.portSet.port.ParityReplace = (byte)0x00;
+                        try
+                        {
+                            this.portSet.port.ParityReplace = (byte)0x00;
+                        }
+                        // Mono的SerialPort没有实现ParityReplace。
+                        catch (NotImplementedException) { }
                     }
                     this.portSet.enable = true;
                     ButtonControl(!this.portSet.enable);
