@@ -81,7 +81,10 @@ namespace UniversalForm
                 // The elliptic Region clips the control to the circle, so the parent shows through
                 // the square corners. It is rebuilt on every paint from the current Width and
                 // Height, so a resize reshapes it on the next paint.
+                System.Drawing.Region oldRegion = this.Region;
                 this.Region = new System.Drawing.Region(FormPath);
+                FormPath.Dispose();
+                if (oldRegion != null) oldRegion.Dispose();
             }
         }
 
@@ -131,6 +134,7 @@ namespace UniversalForm
                 pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
 
                 e.Graphics.DrawEllipse(pen, rc);
+                pen.Dispose();
                 e.Graphics.FillEllipse(brush, rc);
                 base.OnPaint(e);
 
@@ -138,7 +142,10 @@ namespace UniversalForm
                 GraphicsPath FormPath;
                 FormPath = new GraphicsPath();
                 FormPath.AddEllipse(0, 0, Width, Height);
+                System.Drawing.Region oldRegion = this.Region;
                 this.Region = new System.Drawing.Region(FormPath);
+                FormPath.Dispose();
+                if (oldRegion != null) oldRegion.Dispose();
             }
         }
 
@@ -194,7 +201,10 @@ namespace UniversalForm
                 GraphicsPath FormPath;
                 FormPath = new GraphicsPath();
                 FormPath.AddEllipse(0, 0, Width, Height);
+                System.Drawing.Region oldRegion = this.Region;
                 this.Region = new System.Drawing.Region(FormPath);
+                FormPath.Dispose();
+                if (oldRegion != null) oldRegion.Dispose();
             }
         }
 
@@ -250,7 +260,10 @@ namespace UniversalForm
                 GraphicsPath FormPath;
                 FormPath = new GraphicsPath();
                 FormPath.AddEllipse(0, 0, Width, Height);
+                System.Drawing.Region oldRegion = this.Region;
                 this.Region = new System.Drawing.Region(FormPath);
+                FormPath.Dispose();
+                if (oldRegion != null) oldRegion.Dispose();
             }
         }
 
