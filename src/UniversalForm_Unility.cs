@@ -695,8 +695,9 @@ namespace UniversalForm
         /// </summary>
         void UpdateItemsToComboBox(bool isButtonActv = false)
         {
-            // Returns while the 5 s throttle is active, leaving the list unchanged.
+            // Returns while a scan runs or the 5 s throttle is active, leaving the list unchanged.
             if (!isRefreshGUI) return;
+            isRefreshGUI = false;
 
             // 获取计算机所有的串口，把COM号递增排序。
             string[] comName = System.IO.Ports.SerialPort.GetPortNames();
@@ -733,39 +734,43 @@ namespace UniversalForm
                 }
 
 
-                // Invoke blocks the worker until the UI thread has rebuilt the list. The form must
-                // still have a handle at this point.
-                this.Invoke(new MethodInvoker(delegate()
+                // Invoke blocks the worker until the UI thread has rebuilt the list. A form closed
+                // during the scan has no handle left, so Invoke throws and the next call scans again.
+                try
                 {
-                    // 清除之前存在的选项。
-                    this.name_comboBox.Items.Clear();
-                    // 添加comName里的内容到ComboBox中。
-                    this.name_comboBox.Items.AddRange(comName);
-                    if (this.portSet.port != null && this.name_comboBox.Items.Count > 0)
+                    this.Invoke(new MethodInvoker(delegate()
                     {
-                        // Each selection falls back to index 0 when the current setting is not in
-                        // its list. For example, a baud rate of 57600 shows 1200. StopBits maps
-                        // only Two to "2"; every other value shows "1".
-                        this.name_comboBox.SelectedIndex = this.name_comboBox.Items.IndexOf(this.portSet.port.PortName) == -1 ? 0 : this.name_comboBox.Items.IndexOf(this.portSet.port.PortName);
-                        this.baudRate_comboBox.SelectedIndex = this.baudRate_comboBox.Items.IndexOf(this.portSet.port.BaudRate.ToString()) == -1 ? 0 : this.baudRate_comboBox.Items.IndexOf(this.portSet.port.BaudRate.ToString());
-                        this.parity_comboBox.SelectedIndex = this.parity_comboBox.Items.IndexOf(this.portSet.port.Parity.ToString()) == -1 ? 0 : this.parity_comboBox.Items.IndexOf(this.portSet.port.Parity.ToString());
-                        this.dataBits_comboBox.SelectedIndex = this.dataBits_comboBox.Items.IndexOf(this.portSet.port.DataBits.ToString()) == -1 ? 0 : this.dataBits_comboBox.Items.IndexOf(this.portSet.port.DataBits.ToString());
-                        this.stopBits_comboBox.SelectedIndex = this.stopBits_comboBox.Items.IndexOf(this.portSet.port.StopBits == StopBits.Two ? "2" : "1") == -1 ? 0 : this.stopBits_comboBox.Items.IndexOf(this.portSet.port.StopBits == StopBits.Two ? "2" : "1");
-                        // An open port counts as accepted. When called from Load, the fields are
-                        // then locked and the button offers "关闭串口".
-                        if (this.portSet.port.IsOpen) this.portSet.enable = true;
-                        if (isButtonActv) ButtonControl(!this.portSet.enable);
-                    }
-                    else if (this.name_comboBox.Items.Count > 0)
-                    {
-                        // 否则就把ComboBox初始化到第0项。
-                        this.name_comboBox.SelectedIndex = 0;
-                    }
-                    // The throttle starts after the list is filled, so the 5 s count begins when
-                    // the scan ends, not when it was requested.
-                    isRefreshGUI = false;
-                    loopTimer.Start();
-                }));
+                        // 清除之前存在的选项。
+                        this.name_comboBox.Items.Clear();
+                        // 添加comName里的内容到ComboBox中。
+                        this.name_comboBox.Items.AddRange(comName);
+                        if (this.portSet.port != null && this.name_comboBox.Items.Count > 0)
+                        {
+                            // Each selection falls back to index 0 when the current setting is not in
+                            // its list. For example, a baud rate of 57600 shows 1200. StopBits maps
+                            // only Two to "2"; every other value shows "1".
+                            this.name_comboBox.SelectedIndex = this.name_comboBox.Items.IndexOf(this.portSet.port.PortName) == -1 ? 0 : this.name_comboBox.Items.IndexOf(this.portSet.port.PortName);
+                            this.baudRate_comboBox.SelectedIndex = this.baudRate_comboBox.Items.IndexOf(this.portSet.port.BaudRate.ToString()) == -1 ? 0 : this.baudRate_comboBox.Items.IndexOf(this.portSet.port.BaudRate.ToString());
+                            this.parity_comboBox.SelectedIndex = this.parity_comboBox.Items.IndexOf(this.portSet.port.Parity.ToString()) == -1 ? 0 : this.parity_comboBox.Items.IndexOf(this.portSet.port.Parity.ToString());
+                            this.dataBits_comboBox.SelectedIndex = this.dataBits_comboBox.Items.IndexOf(this.portSet.port.DataBits.ToString()) == -1 ? 0 : this.dataBits_comboBox.Items.IndexOf(this.portSet.port.DataBits.ToString());
+                            this.stopBits_comboBox.SelectedIndex = this.stopBits_comboBox.Items.IndexOf(this.portSet.port.StopBits == StopBits.Two ? "2" : "1") == -1 ? 0 : this.stopBits_comboBox.Items.IndexOf(this.portSet.port.StopBits == StopBits.Two ? "2" : "1");
+                            // An open port counts as accepted. When called from Load, the fields are
+                            // then locked and the button offers "关闭串口".
+                            if (this.portSet.port.IsOpen) this.portSet.enable = true;
+                            if (isButtonActv) ButtonControl(!this.portSet.enable);
+                        }
+                        else if (this.name_comboBox.Items.Count > 0)
+                        {
+                            // 否则就把ComboBox初始化到第0项。
+                            this.name_comboBox.SelectedIndex = 0;
+                        }
+                        // The throttle starts after the list is filled, so the 5 s count begins when
+                        // the scan ends, not when it was requested.
+                        isRefreshGUI = false;
+                        loopTimer.Start();
+                    }));
+                }
+                catch (InvalidOperationException) { isRefreshGUI = true; }
             });
 
             if (!refresGUI.IsAlive)

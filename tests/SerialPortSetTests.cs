@@ -1,5 +1,7 @@
+using System.Diagnostics;
 using System.IO.Ports;
 using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using UniversalProject;
 using Xunit;
@@ -82,6 +84,32 @@ namespace UniversalForm.Tests
                 Assert.Equal("警告", warning);
                 Assert.False(form.portSet.enable);
             }
+        }
+
+        [Fact]
+        public void ClosingDuringTheScanKeepsTheProgramRunning()
+        {
+            // The test host passes over an exception on a worker thread, so Main below runs alone.
+            ProcessStartInfo start = new ProcessStartInfo(new System.Uri(typeof(SerialPortSetTests).Assembly.CodeBase).LocalPath);
+            start.UseShellExecute = false;
+            start.RedirectStandardError = true;
+            using (Process program = Process.Start(start))
+            {
+                string error = program.StandardError.ReadToEnd();
+                program.WaitForExit();
+                Assert.True(program.ExitCode == 0, error);
+            }
+        }
+
+        /// <summary>
+        /// Closes a SerialPortSet while its scan holds /dev/ttyS0 open, as /dev/ttyS1 is configured.
+        /// </summary>
+        static void Main()
+        {
+            SerialPortSet form = new SerialPortSet(new SerialPort("/dev/ttyS1"));
+            form.Show();
+            form.Close();
+            Thread.Sleep(500);
         }
 
         [Fact]
