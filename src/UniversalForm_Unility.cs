@@ -37,11 +37,8 @@ namespace UniversalForm
             public Paint_RedCircle(int x, int y, int width, int height, System.Windows.Forms.Control control, bool isUnique = true)
                 : base()
             {
-                System.Drawing.Size Size = new System.Drawing.Size(width, height);
-                System.Drawing.Point Loc = new System.Drawing.Point(x, y);
-
-                this.Size = Size;
-                this.Location = Loc;
+                this.Size = new System.Drawing.Size(width, height);
+                this.Location = new System.Drawing.Point(x, y);
                 if (isUnique && control.Controls.Count > 0)
                 {
                     Name = "RedCircle";
@@ -101,11 +98,8 @@ namespace UniversalForm
             public Paint_GrayCircle(int x, int y, int width, int height, System.Windows.Forms.Control control, bool isUnique = true)
                 : base()
             {
-                System.Drawing.Size Size = new System.Drawing.Size(width, height);
-                System.Drawing.Point Loc = new System.Drawing.Point(x, y);
-
-                this.Size = Size;
-                this.Location = Loc;
+                this.Size = new System.Drawing.Size(width, height);
+                this.Location = new System.Drawing.Point(x, y);
                 if (isUnique && control.Controls.Count > 0)
                 {
                     Name = "GrayCircle";
@@ -162,11 +156,8 @@ namespace UniversalForm
             public Paint_GreenCircle(int x, int y, int width, int height, System.Windows.Forms.Control control, bool isUnique = true)
                 : base()
             {
-                System.Drawing.Size Size = new System.Drawing.Size(width, height);
-                System.Drawing.Point Loc = new System.Drawing.Point(x, y);
-
-                this.Size = Size;
-                this.Location = Loc;
+                this.Size = new System.Drawing.Size(width, height);
+                this.Location = new System.Drawing.Point(x, y);
                 if (isUnique && control.Controls.Count > 0)
                 {
                     Name = "GreenCircle";
@@ -221,11 +212,8 @@ namespace UniversalForm
             public Paint_YellowCircle(int x, int y, int width, int height, System.Windows.Forms.Control control, bool isUnique = true)
                 : base()
             {
-                System.Drawing.Size Size = new System.Drawing.Size(width, height);
-                System.Drawing.Point Loc = new System.Drawing.Point(x, y);
-
-                this.Size = Size;
-                this.Location = Loc;
+                this.Size = new System.Drawing.Size(width, height);
+                this.Location = new System.Drawing.Point(x, y);
                 if (isUnique && control.Controls.Count > 0)
                 {
                     Name = "YellowCircle";
@@ -292,8 +280,6 @@ namespace UniversalForm
             /// <param name="control">在那个控件上画。</param>
             public Paint_FourColorCircle(int x, int y, int width, int height, Control control)
             {
-                Size Size = new Size(width, height);
-                Point Loc = new Point(x, y);
                 this.colorContrl = control;
 
                 // All four use the default isUnique. On a container that already holds a lamp with
