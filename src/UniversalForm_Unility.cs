@@ -268,7 +268,7 @@ namespace UniversalForm
             private Paint_GrayCircle paint_GrayCircle;
             private Paint_GreenCircle paint_GreenCircle;
             private Paint_YellowCircle paint_YellowCircle;
-            private Control colorContrl;
+            private Control colorControl;
 
             /// <summary>
             ///  构造
@@ -280,7 +280,7 @@ namespace UniversalForm
             /// <param name="control">在那个控件上画。</param>
             public Paint_FourColorCircle(int x, int y, int width, int height, Control control)
             {
-                this.colorContrl = control;
+                this.colorControl = control;
 
                 // All four use the default isUnique. On a container that already holds a lamp with
                 // one of these names, that lamp is not added again and stays unseen.
@@ -303,7 +303,7 @@ namespace UniversalForm
                     return;
                 }
 
-                colorContrl.Focus();
+                colorControl.Focus();
 
                 switch (color)
                 {
@@ -690,7 +690,7 @@ namespace UniversalForm
 
             // Probing runs off the UI thread because each busy check opens a port and sleeps 100
             // ms. For example, six ports cost at least 0.6 s.
-            Thread refresGUI = new Thread(delegate()
+            Thread refreshGUI = new Thread(delegate()
             {
                 System.IO.Ports.SerialPort tmpPort = new SerialPort();
                 // 递增排
@@ -759,9 +759,9 @@ namespace UniversalForm
                 catch (InvalidOperationException) { isRefreshGUI = true; }
             });
 
-            if (!refresGUI.IsAlive)
+            if (!refreshGUI.IsAlive)
             {
-                refresGUI.Start();
+                refreshGUI.Start();
             }
         }
         #endregion
