@@ -816,7 +816,7 @@ namespace UniversalForm
                         this.portSet.port.RtsEnable = false;
                         try
                         {
-                            this.portSet.port.ParityReplace = (byte)0x00;
+                            this.portSet.port.ParityReplace = 0x00;
                         }
                         // Mono的SerialPort没有实现ParityReplace。
                         catch (NotImplementedException) { }
